@@ -27,7 +27,7 @@ public class DestroyObjects : MonoBehaviour {
 				other.gameObject.GetComponent<WaterFilter> ().CleanSlot ();
 			} 
 			// The save entry is matched by the name prefix plus "(" and the same position.
-			sm.RemoveElement (other.transform.gameObject.name.Split("|")[0]+"(",pos);
+			sm.RemoveElement (other.transform.gameObject.name.Split('|')[0]+"(",pos);
 			Destroy (other.transform.gameObject);
 		}
 	}
