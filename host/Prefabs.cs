@@ -8,7 +8,7 @@ using UnityEngine.UI;
 
 // The host's part of the editor: blank placeholder objects (names, tags, layers, colliders, clips,
 // UI elements) made from the game's own classes, and the prefabs registered in Resources.
-static partial class Build
+public static partial class Build
 {
 	public static readonly string[] ItemNames = {
 		"Hook", "Ropes", "Axe", "Wood", "BigWood", "Leaves", "PalmBob", "Metal", "Potato", "Hammer",

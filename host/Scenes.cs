@@ -5,7 +5,7 @@ using UnityEngine.UI;
 
 // Scene 0 (menu) and scene 1 (game): the objects the scripts look up by tag and name, their
 // inspector fields, and every button wired to the public method it stands for.
-static partial class Build
+public static partial class Build
 {
 	public static readonly string[] Languages = { "EN", "DE", "CN", "PT", "FR", "UA", "RU", "SP", "TR" };
 

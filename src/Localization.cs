@@ -130,7 +130,7 @@ public class Localization : MonoBehaviour
     
     public static void SaveLanguage()
     {
-        // Codes are stored as 0–7. Unknown codes are stored as 0, the same as EN.
+        // Codes are stored as 0–8. Unknown codes are stored as 0, the same as EN.
         switch (_language)
         {
             case "EN": { ProtectedPrefs.SetInt("Language", 0); break; }//english
@@ -141,6 +141,7 @@ public class Localization : MonoBehaviour
             case "UA": { ProtectedPrefs.SetInt("Language", 5); break; }//ukr
             case "RU": { ProtectedPrefs.SetInt("Language", 6); break; }//rus
             case "SP": { ProtectedPrefs.SetInt("Language", 7); break; }//spanish
+            case "TR": { ProtectedPrefs.SetInt("Language", 8); break; }//turkish
             default: { ProtectedPrefs.SetInt("Language", 0); break; }//english
         }
 

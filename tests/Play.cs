@@ -24,6 +24,7 @@ public class Play : IDisposable
 	public void Start()
 	{
 		MessageArray.message.Clear();
+		PlayerPrefs.FilePath = Prefs;
 		output = new StringWriter();
 		Session = new Session(output);
 	}
@@ -40,11 +41,31 @@ public class Play : IDisposable
 	public GameObject Find(string path) { return Session.Find(path); }
 	public T Get<T>(string path) { return Find(path).GetComponent<T>(); }
 	public string Text(string path) { return Get<UnityEngine.UI.Text>(path).text; }
+	public T One<T>() { return EngineLoop.SceneRoots.SelectMany(g => g.GetComponentsInChildren<T>()).First(); }
+	public string Item(string slot) { Transform s = Find(slot).transform; return s.childCount == 0 ? "" : s.GetChild(0).name; }
 
 	// Where the scene's root objects of that name stand.
 	public string[] Places(string name)
 	{
 		return EngineLoop.SceneRoots.Where(g => g.name == name).Select(g => g.transform.position.ToString()).ToArray();
+	}
+
+	// Stock given as the game gives it: the count first, a new item when none was held.
+	public void Give(int id, int count)
+	{
+		PlayerPrefs.SetInt(Build.ItemNames[id], count);
+		One<Inventory>().AddNewToItemsPanel(id, count);
+		Do("wait 0.1");
+	}
+
+	public string Craft(string tab, int row) { return Do("tap UI/Buttons/CraftsButton", "tap UI/Crafts/" + tab + "/" + row + "/Craft", "tap UI/Crafts/Close"); }
+
+	// Crafts the hammer and a piece, puts the piece in quick-bar slot 1 and selects it.
+	public void HoldPiece(int upgradeRow)
+	{
+		Craft("Tools", 1);
+		Craft("Upgrades", upgradeRow);
+		Do("tap UI/Buttons/InventoryButton", "drag UI/Inventory/Slots/4 UI/ItemPanel/1", "tap UI/Inventory/Close", "tap UI/ItemPanel/1");
 	}
 
 	public void Dispose() { File.Delete(Prefs); }
