@@ -79,7 +79,7 @@ public class HookTests
 		using (var play = new Play())
 		{
 			play.NewGame();
-			play.Do("wait 25.5");
+			play.Do("wait 25.1");
 			GameObject item = EngineLoop.SceneRoots.Single(g => Build.FloatItems.Any(f => g.name == f.name + "(Clone)"));
 			Vector3 start = item.transform.position;
 			Assert.InRange(start.x, 1 - 15, 1 + 15);
