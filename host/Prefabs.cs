@@ -186,11 +186,12 @@ public static partial class Build
 	{
 		string name = (string)Pieces[index][0];
 		ObjectSorts sort = (ObjectSorts)Pieces[index][1];
-		bool station = index >= 10;
+		bool station = index >= 10 && name != "HoistArea";
 		// Pivots at the base; pieces side by side on the 2-unit grid touch without overlapping.
 		Vector3 size = sort == ObjectSorts.wall ? new Vector3(0.2f, 2, 2) : sort == ObjectSorts.column ? new Vector3(0.2f, 2, 0.2f)
-			: sort == ObjectSorts.ladder ? new Vector3(1, 2, 0.2f) : station ? new Vector3(2, 1, 2) : new Vector3(2, 0.2f, 2);
-		Vector3 center = new Vector3(0, sort == ObjectSorts.foundation && !station ? -0.1f : size.y / 2, 0);
+			: sort == ObjectSorts.ladder ? new Vector3(1, 2, 0.2f) : station ? new Vector3(2, 0.9f, 2) : new Vector3(2, 0.2f, 2);
+		// Stations stand a little above the floor, where the floor's upward check finds them.
+		Vector3 center = new Vector3(0, sort == ObjectSorts.foundation && !station ? -0.1f : station ? 0.55f : size.y / 2, 0);
 		if (name == "Hoist") { size = new Vector3(0.2f, 2, 0.2f); center = new Vector3(0.9f, 1, 0.9f); }
 
 		GameObject g = PieceObjects[index] = Obj(name, tag: (string)Pieces[index][2], layer: 9);
@@ -256,10 +257,10 @@ public static partial class Build
 
 	static void HoistStation(GameObject g)
 	{
+		Transform panel = StationPanel(g);
 		GameObject platform = Obj("Platform", g.transform).At(0, 0.1f, 0);
 		platform.Box(new Vector3(1.8f, 0.2f, 1.8f), Vector3.zero, true);
 		platform.Add<HoistTrigger>();
-		Transform panel = StationPanel(g);
 		g.Clips("HoistMove", 1f, WrapMode.Once);
 		Hoist h = g.Add<Hoist>();
 		h.platform = platform.Body(true);

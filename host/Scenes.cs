@@ -185,7 +185,8 @@ public static partial class Build
 		building.buildingElements = Pieces.Select((x, i) => new buildingObjects { name = (string)x[0], sort = (ObjectSorts)x[1], prefab = PieceObjects[i], preview = Previews[i] }).ToList();
 
 		// ---------- world ----------
-		Obj("Water", tag: "Water", layer: 4).Add<Water>().gameObject.Box(new Vector3(2000, 100, 2000), new Vector3(0, -50, 0));
+		// The sea box tops out just under the floors, so a downward check finds a floor first.
+		Obj("Water", tag: "Water", layer: 4).Add<Water>().gameObject.Box(new Vector3(2000, 100, 2000), new Vector3(0, -50.05f, 0));
 		GameObject shark = MakeShark().At(15, -0.25f, 15);
 		shark.GetComponent<SharkAI>().sharkPrefab = Shark;
 		Obj("SkyManager", tag: "SkyManager").Add<SkyManager>();

@@ -82,8 +82,8 @@ public class HookTests
 			play.Do("wait 25.1");
 			GameObject item = EngineLoop.SceneRoots.Single(g => Build.FloatItems.Any(f => g.name == f.name + "(Clone)"));
 			Vector3 start = item.transform.position;
-			Assert.InRange(start.x, 1 - 15, 1 + 15);
-			Assert.InRange(start.z, 1 - 15, 1 + 15);
+			Assert.InRange(start.x, -14.5f, 15.5f);
+			Assert.InRange(start.z, -14.5f, 15.5f);
 			play.Do("wait 5");
 			Vector3 now = item.transform.position;
 			Assert.True(now.x < start.x - 1 && now.z < start.z - 1);

@@ -63,9 +63,26 @@ public class Play : IDisposable
 	// Crafts the hammer and a piece, puts the piece in quick-bar slot 1 and selects it.
 	public void HoldPiece(int upgradeRow)
 	{
-		Craft("Tools", 1);
+		if (!PlayerPrefs.HasKey("Hammer")) Craft("Tools", 1);
 		Craft("Upgrades", upgradeRow);
-		Do("tap UI/Buttons/InventoryButton", "drag UI/Inventory/Slots/4 UI/ItemPanel/1", "tap UI/Inventory/Close", "tap UI/ItemPanel/1");
+		Do("tap UI/Buttons/InventoryButton", "drag " + SlotWith(Build.ItemNames[(int)Build.Pieces[upgradeRow][3]]) + " UI/ItemPanel/1", "tap UI/Inventory/Close", "tap UI/ItemPanel/1");
+	}
+
+	// The quick-bar or inventory slot that holds the item, as a path.
+	public string SlotWith(string item)
+	{
+		foreach (string panel in new[] { "UI/ItemPanel", "UI/Inventory/Slots" })
+			for (int i = 0; i < Find(panel).transform.childCount; i++)
+				if (Item(panel + "/" + i) == item + "(Clone)") return panel + "/" + i;
+		return null;
+	}
+
+	// Crafts and builds a station on the raft cell (2, 0, 2) and stands on it.
+	public GameObject BuildStation(int upgradeRow, string name)
+	{
+		HoldPiece(upgradeRow);
+		Do("look 0 -150", "wait 0.1", "tap UI/Buttons/HammerButton", "look 0 150", "goto 2 1 2", "wait 0.1");
+		return Find(name + "(Clone)");
 	}
 
 	public void Dispose() { File.Delete(Prefs); }
