@@ -140,7 +140,7 @@ public static partial class Build
 			foreach (GameObject f in FloatItems) Resources.Register("FloatItems/" + f.name, f);
 			HookPrefab = Floating("Hook", null, 0.3f, 0f, true);
 			DevilHookPrefab = Floating("HookDevil", null, 0.3f, 0f, true);
-			FishFloat = Floating("FishFloat", null, 0.2f, 0f, false, 2f);
+			FishFloat = Floating("FishFloat", null, 0.2f, 0f, false, 3f);
 			MessagePrefab = Obj("Message");
 			MessagePrefab.Add<MessageBlock>()._text = MessagePrefab.Add<Text>();
 			MessagePrefab.GetComponent<MessageBlock>().lifetime = 3f;
@@ -193,6 +193,8 @@ public static partial class Build
 		// Stations stand a little above the floor, where the floor's upward check finds them.
 		Vector3 center = new Vector3(0, sort == ObjectSorts.foundation && !station ? -0.1f : station ? 0.55f : size.y / 2, 0);
 		if (name == "Hoist") { size = new Vector3(0.2f, 2, 0.2f); center = new Vector3(0.9f, 1, 0.9f); }
+		// Spikes reach under the water line, where the shark swims.
+		if (name == "Defense") { size = new Vector3(2, 1, 2); center = Vector3.zero; }
 
 		GameObject g = PieceObjects[index] = Obj(name, tag: (string)Pieces[index][2], layer: 9);
 		g.Box(size, center);
@@ -275,7 +277,7 @@ public static partial class Build
 		s.Box(new Vector3(1, 0.6f, 2.5f), Vector3.zero, true);
 		s.Body(true);
 		s.Clips("Idle", 2f, WrapMode.Loop, "Attack", 1f, WrapMode.Once, "SharkDie", 2f, WrapMode.ClampForever);
-		Obj("Head", s.transform, layer: 12).At(0, 0, 1.3f).Box(Vector3.one * 0.6f, Vector3.zero, true).gameObject.Add<SharkHeadTrigger>();
+		Obj("Head", s.transform, layer: 12).At(0, 0, 1.5f).Box(Vector3.one * 0.8f, Vector3.zero, true).gameObject.Add<SharkHeadTrigger>();
 		Obj("Body", s.transform, layer: 12).Box(new Vector3(0.8f, 0.5f, 2f), Vector3.zero);
 		s.Add<SharkAI>();
 		return s;
