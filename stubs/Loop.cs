@@ -34,10 +34,10 @@ namespace UnityEngine
 		static AsyncOperation pendingAsync;
 		static float fixedTime;
 
-		// Starts a fresh run: no scene, time at zero, nothing queued.
+		// Starts a fresh run: no scene, time at zero, nothing queued. Objects of an earlier run are
+		// dropped without their messages, as a new process never had them.
 		public static void Reset()
 		{
-			foreach (GameObject g in roots.ToArray()) DestroyNow(g, false);
 			roots.Clear(); behaviours.Clear(); colliders.Clear(); bodies.Clear();
 			destroyQueue.Clear(); coroutines.Clear(); nextFrame.Clear();
 			Physics.pairs.Clear();
