@@ -34,6 +34,19 @@ public class HookTests
 	}
 
 	[Fact]
+	public void WithAutoHookOnTheHookComesBackByItself()
+	{
+		using (var play = new Play())
+		{
+			play.NewGame();
+			play.Do("tap UI/Buttons/PauseButton", "tap UI/Pause/AutoHook", "tap UI/Pause/Continue", "hold UI/Buttons/HookButton 0.5", "wait 1");
+			Assert.Equal("Hook", ThrownHook(play).tag);
+			play.Do("wait 5");
+			Assert.Null(ThrownHook(play));
+		}
+	}
+
+	[Fact]
 	public void ChargeIsCappedByTheHookLevelAndPitchMustAllowTheThrow()
 	{
 		using (var play = new Play())
