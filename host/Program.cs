@@ -73,7 +73,7 @@ public class Session
 		{
 			switch (a[0])
 			{
-				case "wait": Frames((int)Math.Round(F(a[1]) / EngineLoop.FrameTime)); break;
+				case "wait": Frames((int)Math.Round(F(a[1]) / EngineLoop.FrameTime)); output.WriteLine("waited " + a[1]); break;
 				case "tap": Press(a[1], 0f); break;
 				case "hold": Press(a[1], F(a[2])); break;
 				case "drag": Drag(a[1], a[2]); break;
@@ -95,7 +95,7 @@ public class Session
 					Say("spawned " + a[1]);
 					break;
 				case "show": output.Write(Show(Target(a[1]).transform, "")); break;
-				case "quit": Application.Quit(); Frames(1); break;
+				case "quit": Application.Quit(); Frames(1); output.WriteLine("quit: prefs saved"); break;
 				default: output.WriteLine("unknown command: " + a[0]); break;
 			}
 		}

@@ -280,7 +280,6 @@ namespace UnityEngine
 		public static float deltaTime { get; internal set; }
 		public static float time { get; internal set; }
 		public static int frameCount { get; internal set; }
-		public static float fixedDeltaTime { get { return EngineLoop.FrameTime; } }
 		public static float timeScale = 1f;
 	}
 

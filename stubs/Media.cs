@@ -81,16 +81,13 @@ namespace UnityEngine
 		readonly Dictionary<string, float> floats = new Dictionary<string, float>();
 		public string playing { get; private set; }
 		public void SetFloat(string parameter, float value) { floats[parameter] = value; }
-		public float GetFloat(string parameter) { float v; return floats.TryGetValue(parameter, out v) ? v : 0f; }
 		public void Play(string stateName) { playing = stateName; }
 	}
 
 	public class LineRenderer : Behaviour
 	{
 		Vector3[] points = new Vector3[2];
-		public int positionCount { get { return points.Length; } set { System.Array.Resize(ref points, value); } }
 		public void SetPosition(int index, Vector3 position) { points[index] = position; }
-		public Vector3 GetPosition(int index) { return points[index]; }
 		internal override void OnCopied(Dictionary<Object, Object> map) { points = (Vector3[])points.Clone(); }
 	}
 

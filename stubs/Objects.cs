@@ -42,10 +42,6 @@ namespace UnityEngine
 		{
 			return Copy(original, null, t => { t.localPosition = position; t.localRotation = rotation; });
 		}
-		public static T Instantiate<T>(T original, Transform parent) where T : Object
-		{
-			return (T)Copy(original, parent);
-		}
 
 		// Copies the whole hierarchy with its components and their fields, points references inside
 		// it at the copies, names the copy NAME(Clone) and wakes it as Unity does.
@@ -109,7 +105,6 @@ namespace UnityEngine
 		public string tag = "Untagged";
 		public int layer;
 
-		public GameObject() : this("New Game Object") { }
 		public GameObject(string name)
 		{
 			this.name = name;
@@ -150,13 +145,6 @@ namespace UnityEngine
 		public T GetComponent<T>() { foreach (Component c in components) if (c is T && !c.destroyed) return (T)(object)c; return default(T); }
 		public Component GetComponent(Type type) { foreach (Component c in components) if (type.IsInstanceOfType(c) && !c.destroyed) return c; return null; }
 		public T[] GetComponents<T>() { var list = new List<T>(); foreach (Component c in components) if (c is T && !c.destroyed) list.Add((T)(object)c); return list.ToArray(); }
-		public T GetComponentInChildren<T>()
-		{
-			T found = GetComponent<T>();
-			if (found != null) return found;
-			foreach (Transform child in transform.children) { found = child.gameObject.GetComponentInChildren<T>(); if (found != null) return found; }
-			return default(T);
-		}
 
 		public T[] GetComponentsInChildren<T>()
 		{
@@ -164,8 +152,6 @@ namespace UnityEngine
 			foreach (Transform child in transform.children) list.AddRange(child.gameObject.GetComponentsInChildren<T>());
 			return list.ToArray();
 		}
-
-		public bool CompareTag(string t) { return tag == t; }
 
 		static GameObject Search(Func<GameObject, bool> match)
 		{
@@ -226,8 +212,6 @@ namespace UnityEngine
 		public string tag { get { return go.tag; } set { go.tag = value; } }
 		public T GetComponent<T>() { return go.GetComponent<T>(); }
 		public Component GetComponent(Type type) { return go.GetComponent(type); }
-		public T GetComponentInChildren<T>() { return go.GetComponentInChildren<T>(); }
-		public bool CompareTag(string t) { return go.tag == t; }
 		internal virtual void ResetCopy() { destroyed = false; isPrefab = false; }
 		internal virtual void OnCopied(Dictionary<Object, Object> map) { }
 	}
@@ -264,7 +248,6 @@ namespace UnityEngine
 	public class MonoBehaviour : Behaviour
 	{
 		public Coroutine StartCoroutine(IEnumerator routine) { return EngineLoop.StartCoroutine(this, routine); }
-		public void StopAllCoroutines() { EngineLoop.coroutines.RemoveAll(c => c.owner == this); }
 		public static void print(object message) { Debug.Log(message); }
 	}
 
@@ -317,7 +300,6 @@ namespace UnityEngine
 		public Vector3 localEulerAngles { get { return localRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
 		public Vector3 forward { get { return rotation * Vector3.forward; } }
 		public Vector3 up { get { return rotation * Vector3.up; } }
-		public Vector3 right { get { return rotation * Vector3.right; } }
 
 		public Vector3 TransformPoint(Vector3 p) { return position + rotation * Vector3.Scale(lossyScale, p); }
 		public Vector3 TransformDirection(Vector3 d) { return rotation * d; }

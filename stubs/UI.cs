@@ -133,9 +133,8 @@ namespace UnityEngine.UI
 	public class Button : Behaviour, IPointerClickHandler
 	{
 		public class ButtonClickedEvent : UnityEvent { }
-		public bool interactable = true;
 		public ButtonClickedEvent onClick = new ButtonClickedEvent();
-		public void OnPointerClick(PointerEventData eventData) { if (interactable) onClick.Invoke(); }
+		public void OnPointerClick(PointerEventData eventData) { onClick.Invoke(); }
 	}
 
 	public class Toggle : Behaviour, IPointerClickHandler
