@@ -19,7 +19,6 @@ namespace UnityEngine
 		public static TextWriter Output = Console.Out;
 		public static readonly Dictionary<int, Action> Scenes = new Dictionary<int, Action>();
 		public static bool QuitDone { get; private set; }
-		public static int ActiveScene { get; private set; }
 
 		internal static bool makingPrefabs, buildingScene, quitRequested;
 		internal static readonly List<GameObject> roots = new List<GameObject>();
@@ -187,14 +186,19 @@ namespace UnityEngine
 			foreach (Transform c in g.transform.children) Collect(c.gameObject, all);
 		}
 
-		public static void LoadScene(int index)
+		// Every scene object is destroyed, with OnDisable and OnDestroy.
+		static void Unload()
 		{
 			foreach (GameObject g in roots.ToArray()) DestroyNow(g, false);
 			roots.Clear();
 			FlushDestroys();
+		}
+
+		public static void LoadScene(int index)
+		{
+			Unload();
 			coroutines.Clear();
 			Physics.pairs.Clear();
-			ActiveScene = index;
 			buildingScene = true;
 			try { Scenes[index](); } finally { buildingScene = false; }
 			foreach (GameObject g in roots.ToArray()) g.transform.RefreshActive();
@@ -208,9 +212,7 @@ namespace UnityEngine
 		public static void Quit()
 		{
 			foreach (Behaviour b in behaviours.ToArray()) if (!b.destroyed && b.awoken) Send(b, "OnApplicationQuit");
-			foreach (GameObject g in roots.ToArray()) DestroyNow(g, false);
-			roots.Clear();
-			FlushDestroys();
+			Unload();
 			PlayerPrefs.Save();
 			QuitDone = true;
 		}

@@ -32,7 +32,7 @@ namespace UnityEngine
 
 		public static T Instantiate<T>(T original) where T : Object
 		{
-			return (T)Copy(original, null);
+			return (T)Copy(original);
 		}
 		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
 		{
@@ -40,12 +40,12 @@ namespace UnityEngine
 		}
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
 		{
-			return Copy(original, null, t => { t.localPosition = position; t.localRotation = rotation; });
+			return Copy(original, t => { t.localPosition = position; t.localRotation = rotation; });
 		}
 
 		// Copies the whole hierarchy with its components and their fields, points references inside
 		// it at the copies, names the copy NAME(Clone) and wakes it as Unity does.
-		static Object Copy(Object original, Transform parent, Action<Transform> place = null)
+		static Object Copy(Object original, Action<Transform> place = null)
 		{
 			if (IsNull(original)) throw new ArgumentException("The Object you want to instantiate is null.");
 			GameObject source = original is GameObject ? (GameObject)original : ((Component)original).gameObject;
@@ -60,7 +60,7 @@ namespace UnityEngine
 				if (o is Component) EngineLoop.Track((Component)o);
 			}
 			if (place != null) place(copy.transform);
-			copy.transform.SetParent(parent, false);
+			copy.transform.SetParent(null, false);
 			return map[original];
 		}
 
@@ -212,7 +212,7 @@ namespace UnityEngine
 		public string tag { get { return go.tag; } set { go.tag = value; } }
 		public T GetComponent<T>() { return go.GetComponent<T>(); }
 		public Component GetComponent(Type type) { return go.GetComponent(type); }
-		internal virtual void ResetCopy() { destroyed = false; isPrefab = false; }
+		internal virtual void ResetCopy() { }
 		internal virtual void OnCopied(Dictionary<Object, Object> map) { }
 	}
 
