@@ -30,12 +30,14 @@ public class Building : MonoBehaviour
 	public GameObject rotateButton;
 	public LayerMask layer;
 	private SaveManager sm;
+	private Inventory inventoryManager;
 	private AnimationManager animationManager;
 
 	void Awake () {
 		animationManager = GetComponent<AnimationManager> ();
 		cam = GameObject.FindGameObjectWithTag("MainCamera").transform;
 		sm = GameObject.FindGameObjectWithTag ("GameController").GetComponent<SaveManager>();
+		inventoryManager = (Inventory)GameObject.Find ("GameController").GetComponent (typeof(Inventory));
 	}
 
 	void Start(){
@@ -167,6 +169,7 @@ public class Building : MonoBehaviour
 			if (ProtectedPrefs.GetInt(buildingElements[currentIndex].name) >= 1){
 				CanBuilding(); 
 				ProtectedPrefs.SetInt(buildingElements[currentIndex].name,ProtectedPrefs.GetInt(buildingElements[currentIndex].name)-1);
+				inventoryManager.dHandlerUpdate ();
 			}
 		}
 	}

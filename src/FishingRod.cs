@@ -104,6 +104,7 @@ public class FishingRod : MonoBehaviour {
 				inventoryManager.AddNewItemInInventory (27, 1);
 			}
 		}
+		inventoryManager.dHandlerUpdate ();
 		timer = 0f;
 		animationManager.animationState = animationManager.FishGet;
 		MessageArray.message.Add("+1 " + Localization.GetText("Fish"));

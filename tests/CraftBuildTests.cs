@@ -52,6 +52,7 @@ public class CraftBuildTests
 			play.Do("tap UI/Buttons/HammerButton", "wait 1");
 			Assert.Contains("(2.0, 0.0, 4.0)", play.Places("Floor(Clone)"));
 			Assert.Equal(0, PlayerPrefs.GetInt("Floor"));
+			Assert.Equal("", play.Item("UI/ItemPanel/1"));
 			Assert.Equal(5, play.One<SaveManager>().LoadData<Save>("MapBuilds").savedObjects.Count);
 
 			play.Do("goto 2 1 3.2", "look 0 -100", "tap UI/Buttons/DeleteButton", "wait 0.1");

@@ -28,6 +28,8 @@ public class SeaTests
 			Assert.Contains("message: " + Localization.GetText("FishButton"), play.Do("wait 24"));
 			Assert.Equal(1, PlayerPrefs.GetInt("FishCatched"));
 			Assert.False(play.Find("UI/Buttons/FishButton").activeSelf);
+			play.Do("tap UI/ItemPanel/1", "wait 20", "tap UI/Buttons/FishButton", "wait 0.1");
+			Assert.Equal("2", play.Text(play.SlotWith("FishCatched") + "/0/Count"));
 		}
 	}
 
