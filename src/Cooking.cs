@@ -319,6 +319,7 @@ public class Cooking : MonoBehaviour {
 				// Progress is reset and saved as 0 before isCompleted is cleared, so the station
 				// is idle on the next frame and after a restart.
 				progressValue = 0;
+				progressUi.fillAmount = 0;
 				ProtectedPrefs.SetFloat ("CookState" + this.transform.position, 0);
 				isCompleted = false;
 				inventoryManager.dHandlerUpdate ();

@@ -27,11 +27,11 @@ public class DragHandler : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndD
 
 	/// <summary>
 	/// Shows the stored count; at 0 or below the item leaves its slot, so the next pick-up makes a
-	/// new one.
+	/// new one. An item whose count is hidden (a station's cooked food waiting to be taken) stays.
 	/// </summary>
 	public void UpdateInfo(){
 		int count = ProtectedPrefs.GetInt (inventoryManager.itemsPrefabs [id].name);
-		if (count <= 0) {
+		if (count <= 0 && transform.GetChild (0).gameObject.activeSelf) {
 			Slot slot = transform.parent.GetComponent<Slot> ();
 			if (slot != null) {
 				slot.SetBackgroundState (false);

@@ -26,6 +26,15 @@ public class StationTests
 			play.One<PlayerStats>().currentHungry = 50;
 			play.Do("tap UI/ItemPanel/3");
 			Assert.Equal(75f, play.One<PlayerStats>().currentHungry, 0);
+			// A cook that finishes while the panel is closed waits in the slot until it is dragged out.
+			play.Give(8, 1);
+			play.Do("drag " + play.SlotWith("Potato") + " Cooking(Clone)/Canvas/Panel/CookSlot", "goto 0 1 0", "wait 21", "goto 2 1 2", "wait 0.1");
+			play.Do("drag Cooking(Clone)/Canvas/Panel/CookSlot UI/ItemPanel/4", "wait 0.1");
+			Assert.Equal("PotatoCooked(Clone)", play.Item("UI/ItemPanel/4"));
+			Assert.Equal("1", play.Text("UI/ItemPanel/4/0/Count"));
+			Assert.Equal(1, PlayerPrefs.GetInt("PotatoCooked"));
+			Assert.Equal(0f, PlayerPrefs.GetFloat("CookState" + play.Find("Cooking(Clone)").transform.position));
+			Assert.Equal(0f, play.Get<UnityEngine.UI.Image>("Cooking(Clone)/Canvas/Panel/Progress").fillAmount);
 		}
 	}
 
