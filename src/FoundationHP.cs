@@ -15,6 +15,7 @@ public class FoundationHP : MonoBehaviour {
     }
     // Update is called once per frame
     void Update () {
+        if (sharkAi == null) sharkAi = GameObject.FindGameObjectWithTag("Shark").GetComponent<SharkAI>();
 	    // At zero HP the shark's raft attack ends, the save entry is dropped and the foundation is
 	    // destroyed.
 	    if (hp <= 0)

@@ -250,6 +250,7 @@ public class Inventory : MonoBehaviour
 
 		if (Physics.Raycast(spearObject.transform.position, fwd, out hit, 5, 4096))
 		{
+			sAI = hit.transform.GetComponent<SharkAI> ();
 			sAI.health -= dmg;
 			sAI.spearCount += 1;
 		}

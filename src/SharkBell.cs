@@ -14,6 +14,7 @@ public class SharkBell : MonoBehaviour {
     }
 
     void Update () {
+        if (sharkController == null) sharkController = GameObject.FindGameObjectWithTag("Shark").GetComponent<SharkAI>();
         if (sharkController.isAttack)
         {
             // Rings only while the shark is within 10 units; the IsPlaying check keeps it from

@@ -20,7 +20,7 @@ public class SharkHeadTrigger : MonoBehaviour {
     {
         tPlayer = GameObject.FindGameObjectWithTag("MainCamera").transform;
         playerStats = GameObject.FindGameObjectWithTag("Player").GetComponent<PlayerStats>();
-        sharkAi = GameObject.FindGameObjectWithTag("Shark").GetComponent<SharkAI>();
+        sharkAi = transform.parent.GetComponent<SharkAI>();
 
         canAttack = false;
         attckTimer = 0f;

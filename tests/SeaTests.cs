@@ -95,6 +95,27 @@ public class SeaTests
 	}
 
 	[Fact]
+	public void AReplacementSharkIsHurtByTheSpearAndBitesASwimmingPlayer()
+	{
+		using (var play = new Play())
+		{
+			play.NewGame();
+			SharkAI shark = play.One<SharkAI>();
+			shark.health = 15;
+			play.Give(11, 1);
+			play.Do("goto 0.2 1 2.6", "tap UI/ItemPanel/1", "look 0 -86");
+			InFront(shark);
+			play.Do("tap UI/Buttons/SpearButton", "wait 12");
+			SharkAI next = play.One<SharkAI>();
+			InFront(next);
+			play.Do("tap UI/Buttons/SpearButton");
+			Assert.Equal(85, next.health);
+			play.Do("goto 1 -0.5 8", "wait 10");
+			Assert.True(play.One<PlayerStats>().currentHealth < 100);
+		}
+	}
+
+	[Fact]
 	public void ThePlayerInTheWaterIsBittenAndDefenseSpikesAndTheAxeHurtTheShark()
 	{
 		using (var play = new Play())
