@@ -188,11 +188,11 @@ public static partial class Build
 		ObjectSorts sort = (ObjectSorts)Pieces[index][1];
 		bool station = index >= 10 && name != "HoistArea";
 		// Pivots at the base; pieces side by side on the 2-unit grid touch without overlapping.
-		Vector3 size = sort == ObjectSorts.wall ? new Vector3(0.2f, 2, 2) : sort == ObjectSorts.column ? new Vector3(0.2f, 2, 0.2f)
+		Vector3 size = sort == ObjectSorts.wall ? new Vector3(0.2f, 1.8f, 1.8f) : sort == ObjectSorts.column ? new Vector3(0.2f, 1.8f, 0.2f)
 			: sort == ObjectSorts.ladder ? new Vector3(1, 2, 0.2f) : station ? new Vector3(2, 0.9f, 2) : new Vector3(2, 0.2f, 2);
 		// Stations stand a little above the floor, where the floor's upward check finds them.
 		Vector3 center = new Vector3(0, sort == ObjectSorts.foundation && !station ? -0.1f : station ? 0.55f : size.y / 2, 0);
-		if (name == "Hoist") { size = new Vector3(0.2f, 2, 0.2f); center = new Vector3(0.9f, 1, 0.9f); }
+		if (name == "Hoist") { size = new Vector3(0.2f, 1.8f, 0.2f); center = new Vector3(0.9f, 0.9f, 0.9f); }
 		// Spikes reach under the water line, where the shark swims.
 		if (name == "Defense") { size = new Vector3(2, 1, 2); center = Vector3.zero; }
 

@@ -34,6 +34,19 @@ public class CraftBuildTests
 	}
 
 	[Fact]
+	public void TwoWallsCloseACornerWithoutOverlapping()
+	{
+		using (var play = new Play())
+		{
+			play.NewGame();
+			play.Give(14, 2);
+			play.Do("goto 1 1 2.6", "tap UI/ItemPanel/1", "look 0 -76", "wait 0.1", "tap UI/Buttons/HammerButton", "wait 1");
+			play.Do("goto 2 1 2.6", "tap UI/ItemPanel/1", "tap UI/Buttons/RotateButton", "wait 0.1", "tap UI/Buttons/HammerButton", "wait 1");
+			Assert.Equal(new[] { "(1.0, 0.0, 6.0)", "(2.0, 0.0, 5.0)" }, play.Places("Wall(Clone)"));
+		}
+	}
+
+	[Fact]
 	public void PiecePreviewSnapsRotatesBuildsOnAFreeCellAndIsDeleted()
 	{
 		using (var play = new Play())

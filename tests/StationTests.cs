@@ -99,7 +99,16 @@ public class StationTests
 		using (var play = new Play())
 		{
 			play.NewGame();
-			play.Do("spawn Prefabs/HoistArea 2 2 2", "spawn Prefabs/Hoist 2 0 2", "goto 2.6 1 2.6", "wait 0.1");
+			play.Give(40, 1);
+			play.Give(39, 1);
+			play.Do("goto 1 1 0.6", "tap UI/ItemPanel/1", "look 0 -150", "wait 0.1", "tap UI/Buttons/HammerButton", "wait 1");
+			// The area is built by aiming at the hoist's post; the hoist finds it at the next start.
+			play.Do("look 0 150", "goto 2.9 1 1", "tap UI/ItemPanel/2", "wait 0.1", "tap UI/Buttons/HammerButton", "wait 1");
+			Assert.Equal(new[] { "(2.0, 2.0, 2.0)" }, play.Places("HoistArea(Clone)"));
+			play.Do("quit");
+			play.Start();
+			play.NewGame();
+			play.Do("goto 2.6 1 2.6", "wait 0.1");
 			Transform platform = play.Find("Hoist(Clone)/Platform").transform;
 			Assert.False(play.Find("Hoist(Clone)/Canvas/Panel/Down").activeSelf);
 			play.Do("tap Hoist(Clone)/Canvas/Panel/Up", "wait 2");
