@@ -192,7 +192,7 @@ public class Building : MonoBehaviour
 		if (d == new Vector3 (0, -1, -1)) return Face.South;
 		if (d == new Vector3 (0, -1, 1)) return Face.North;
 		if (d == new Vector3 (0f, 0f, 0f)) return Face.Up;
-		if (d == new Vector3 (1f, 1f, 1f)) return Face.Down;
+		if (d == new Vector3 (0f, -2f, 0f)) return Face.Down;
 		if (d == new Vector3 (-1, -1, 0)) return Face.West;
 		if (d == new Vector3 (1, -1, 0)) return Face.East;
 		return Face.None;

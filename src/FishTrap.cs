@@ -100,10 +100,10 @@ public class FishTrap : MonoBehaviour
             if (Advertisement.IsReady("rewardedVideo") && !isCompleted)
             {
                 var options = new ShowOptions { resultCallback = HandleShowResult };
-                Advertisement.Show("rewardedVideo", options);
                 // Game time is nearly stopped during the ad. Every ShowResult branch sets it back
                 // to 1.
                 Time.timeScale = 0.0001f;
+                Advertisement.Show("rewardedVideo", options);
                 
             }
         }

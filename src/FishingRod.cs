@@ -66,6 +66,8 @@ public class FishingRod : MonoBehaviour {
 		}
 		// A float drifting 8 units or more from the player is dropped and fishing ends.
 		if (fl != null && Vector3.Distance (tPlayer.position, fl.position) >= 8f) {
+			timer = 0f;
+			fishButton.SetActive (false);
 			Destroy (fl.gameObject);
 			animationManager.animationState = animationManager.FishGet;
 		}
@@ -75,6 +77,7 @@ public class FishingRod : MonoBehaviour {
 	/// Disabling and destroying both remove the float so it never outlives the rod.
 	/// </summary>
 	void OnDisable(){
+		timer = 0f;
 		if (fl != null) {
 			if(fishButton.activeSelf){
 				fishButton.SetActive (false);

@@ -42,9 +42,9 @@ public class HookLevel : MonoBehaviour
     public void VideoUp()
     {
         var options = new ShowOptions { resultCallback = HandleShowResult };
-        Advertisement.Show("rewardedVideo", options);
         // Game time is nearly stopped during the ad. Every result restores 1 and hides the button.
         Time.timeScale = 0.0001f;
+        Advertisement.Show("rewardedVideo", options);
     }
 
     void HandleShowResult(ShowResult result)

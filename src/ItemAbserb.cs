@@ -131,8 +131,8 @@ public class ItemAbserb : MonoBehaviour {
 			yield return null;
 		}
 		var options = new ShowOptions { resultCallback = HandleShowResult };
-		Advertisement.Show("rewardedVideo", options);
 		Time.timeScale=0.0001f;
+		Advertisement.Show("rewardedVideo", options);
 	}
 
 	void HandleShowResult(ShowResult result) {

@@ -74,8 +74,8 @@ public class MainMenu : MonoBehaviour
 		progressValue.text = string.Empty;
 		loadButton.SetActive (true);
 		langButton.SetActive (true);
-		// A "Builds" key marks stale saves: every stored value is deleted and flushed before Start
-		// reads anything.
+		// A "Builds" key marks stale saves: every stored value but Score and SensetivityValue is
+		// deleted and flushed before Start reads anything.
 		if (ProtectedPrefs.HasKey ("Builds")) {
 			if (ProtectedPrefs.GetInt ("Score") > 0) {
 				saveScore = ProtectedPrefs.GetInt ("Score");
@@ -90,6 +90,8 @@ public class MainMenu : MonoBehaviour
 				sens = 0.35f;
 			}
 			ProtectedPrefs.DeleteAll ();
+			ProtectedPrefs.SetInt ("Score", saveScore);
+			ProtectedPrefs.SetFloat ("SensetivityValue", sens);
 			ProtectedPrefs.Save ();
 		}
 	}  
@@ -120,9 +122,12 @@ public class MainMenu : MonoBehaviour
 			} else {
 				_HookState = 0;
 			}
-			// DeleteAll must run before the SetInt/SetFloat calls, or they would be wiped too. It
-			// also removes "Language", so the device language is picked again below.
+			// DeleteAll must run before the SetInt/SetFloat calls, or they would be wiped too. A
+			// saved "Language" is written back, so the device language is picked only without one.
+			bool hasLanguage = ProtectedPrefs.HasKey ("Language");
+			languageIndex = ProtectedPrefs.GetInt ("Language");
 			ProtectedPrefs.DeleteAll();
+			if (hasLanguage) ProtectedPrefs.SetInt("Language", languageIndex);
 			ProtectedPrefs.SetInt("Score",saveScore);
 			ProtectedPrefs.SetInt("AutoHook",_HookState);
 			ProtectedPrefs.SetFloat("SensetivityValue",sens);

@@ -361,7 +361,7 @@ public class PlayerStats : MonoBehaviour
 		hours = (int)skm.playtime % 24;
 		minutes = skm.playtime / 0.0167f % 60;
 		liveOnCraft.text =string.Format ("{0} {1} {2:0} {3:0} {4:00}", Localization.GetText ("Lived"),
-			Mathf.FloorToInt (skm.playtime / 8776f) +"-Y",days+"-D", hours+"-H",(int) minutes +"-MIN");
+			Mathf.FloorToInt (skm.playtime / 8760f) +"-Y",days+"-D", hours+"-H",(int) minutes +"-MIN");
 		// For save data
 		string lng = Localization.GetLanguage ();
 		// AutoHook is normalised to 0 or 1 and kept across the wipe, like Score and sensitivity.
@@ -372,7 +372,7 @@ public class PlayerStats : MonoBehaviour
 		}
 		// For reload data
 		ProtectedPrefs.DeleteAll();
-		ProtectedPrefs.SetInt("Score",(int)(skm.playtime / 0.0167f));
+		ProtectedPrefs.SetInt("Score",Mathf.Max(_score, (int)(skm.playtime / 0.0167f)));
 		ProtectedPrefs.SetFloat("SensetivityValue",sensetiveSlider.value);
 		ProtectedPrefs.SetInt("AutoHook",hookState);
 		// Save data

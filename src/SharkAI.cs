@@ -32,6 +32,7 @@ public class SharkAI : MonoBehaviour
     public bool isAttackPlayer;
 
     public int health = 100;
+    private bool isDead;
 
     public SharkState sharkState;
     private Rigidbody sharkRigidbody;
@@ -126,8 +127,11 @@ public class SharkAI : MonoBehaviour
                 }
                 break;
             case SharkState.Die:
-                if (!animationComponent.IsPlaying("SharkDie"))
+                // Meat and the replacement come once, even when the death clip ends or is
+                // stopped before this shark is destroyed.
+                if (!animationComponent.IsPlaying("SharkDie") && !isDead)
                 {
+                    isDead = true;
                     animationComponent[animationComponent.clip.name].speed = 1f;
                     animationComponent.Play("SharkDie");
 

@@ -30,6 +30,11 @@ public class SeaTests
 			Assert.False(play.Find("UI/Buttons/FishButton").activeSelf);
 			play.Do("tap UI/ItemPanel/1", "wait 20", "tap UI/Buttons/FishButton", "wait 0.1");
 			Assert.Equal("2", play.Text(play.SlotWith("FishCatched") + "/0/Count"));
+			Wait(play, 20);
+			play.Do("tap UI/ItemPanel/1", "wait 15", "tap UI/ItemPanel/0", "wait 1", "tap UI/ItemPanel/1", "wait 6");
+			Assert.False(play.Find("UI/Buttons/FishButton").activeSelf);
+			play.Do("wait 14.5", "goto 0 1 -20", "wait 0.1");
+			Assert.False(play.Find("UI/Buttons/FishButton").activeSelf);
 		}
 	}
 
@@ -143,6 +148,14 @@ public class SeaTests
 			InFront(shark);
 			play.Do("tap UI/Buttons/AxeButton");
 			Assert.Equal(hurt - 10, shark.health);
+
+			// A death clip that plays once and stops, as an imported clip does by default.
+			shark.GetComponent<Animation>()["SharkDie"].wrapMode = WrapMode.Once;
+			shark.health = 15;
+			shark.transform.position = new Vector3(20, -0.25f, 23);
+			play.Do("wait 12");
+			Assert.Equal(5, PlayerPrefs.GetInt("SharkMeat"));
+			Assert.Single(EngineLoop.SceneRoots, g => g.GetComponent<SharkAI>() != null);
 		}
 	}
 

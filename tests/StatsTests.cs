@@ -43,6 +43,10 @@ public class StatsTests
 			play.Do("wait 7");
 			Assert.Equal("New game", play.Text("Menu/Load/Text"));
 			Assert.Contains("Leaderboard YOUR_LEADERBOARD_ID: Player " + score, play.Do("tap Menu/Scores"));
+			PlayerPrefs.SetInt("Builds", 1);
+			play.Do("quit");
+			play.Start();
+			Assert.Equal(score, PlayerPrefs.GetInt("Score"));
 		}
 	}
 
