@@ -129,7 +129,7 @@ public class SharkAI : MonoBehaviour
             case SharkState.Die:
                 // Meat and the replacement come once, even when the death clip ends or is
                 // stopped before this shark is destroyed.
-                if (!animationComponent.IsPlaying("SharkDie") && !isDead)
+                if (!isDead)
                 {
                     isDead = true;
                     animationComponent[animationComponent.clip.name].speed = 1f;
