@@ -151,7 +151,7 @@ public class SeaTests
 
 			// A death clip that plays once and stops, as an imported clip does by default.
 			shark.GetComponent<Animation>()["SharkDie"].wrapMode = WrapMode.Once;
-			shark.health = 15;
+			shark.health = 0;
 			shark.transform.position = new Vector3(20, -0.25f, 23);
 			play.Do("wait 12");
 			Assert.Equal(5, PlayerPrefs.GetInt("SharkMeat"));
