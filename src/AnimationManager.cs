@@ -42,7 +42,7 @@ public class AnimationManager : MonoBehaviour {
 	void Awake () {
 		waterScript = GameObject.FindGameObjectWithTag ("Water").GetComponent<Water>();
 		animationComponent = GameObject.FindGameObjectWithTag("Hand").GetComponent<Animation>();
-		inventoryManager = (Inventory)GameObject.Find ("GameController").GetComponent (typeof(Inventory));
+		inventoryManager = GameObject.Find ("GameController").GetComponent<Inventory> ();
 	}
 
 	void Start(){

@@ -37,7 +37,7 @@ public class Building : MonoBehaviour
 		animationManager = GetComponent<AnimationManager> ();
 		cam = GameObject.FindGameObjectWithTag("MainCamera").transform;
 		sm = GameObject.FindGameObjectWithTag ("GameController").GetComponent<SaveManager>();
-		inventoryManager = (Inventory)GameObject.Find ("GameController").GetComponent (typeof(Inventory));
+		inventoryManager = GameObject.Find ("GameController").GetComponent<Inventory> ();
 	}
 
 	void Start(){
@@ -74,7 +74,7 @@ public class Building : MonoBehaviour
 		if (currentPreview != null) {
 			Destroy (currentPreview.gameObject);
 		}
-		GameObject g = Instantiate(currentObject.preview, currentPosition, Quaternion.Euler(currentRotation)) as GameObject;
+		GameObject g = Instantiate(currentObject.preview, currentPosition, Quaternion.Euler(currentRotation));
 		currentPreview = g.transform;
 	}
 

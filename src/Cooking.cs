@@ -32,7 +32,7 @@ public class Cooking : MonoBehaviour {
     {
     }
 	void Awake () {
-		inventoryManager = (Inventory)GameObject.Find ("GameController").GetComponent (typeof(Inventory));
+		inventoryManager = GameObject.Find ("GameController").GetComponent<Inventory> ();
 		gm = GameObject.FindGameObjectWithTag ("UI").GetComponent<GameMenu> ();
 	}
 	void Start () {
@@ -67,11 +67,11 @@ public class Cooking : MonoBehaviour {
 				// because item is set and the consume block in Update only runs when item is null.
 				if (progressValue > 0 && progressValue < 1.0f) {
 					if (currentId == 1) {
-						item = Instantiate (fishSlot, Vector2.zero, Quaternion.identity) as GameObject;
+						item = Instantiate (fishSlot, Vector2.zero, Quaternion.identity);
 					} else if (currentId == 2) {
-						item = Instantiate (potatoSlot, Vector2.zero, Quaternion.identity) as GameObject;
+						item = Instantiate (potatoSlot, Vector2.zero, Quaternion.identity);
 					} else if (currentId == 3) {
-						item = Instantiate (sharkSlot, Vector2.zero, Quaternion.identity) as GameObject;
+						item = Instantiate (sharkSlot, Vector2.zero, Quaternion.identity);
 					}
 					// If currentId is not 1 to 3 here, item is still null and this line throws.
 					item.transform.parent = cookSlot;
@@ -152,7 +152,7 @@ public class Cooking : MonoBehaviour {
 					// The dragged raw item is replaced with a fresh fishSlot copy, and the Slot is
 					// disabled so it cannot be dragged out while cooking.
 					Destroy (cookSlot.GetChild (0).gameObject);
-					item = Instantiate (fishSlot, Vector2.zero, Quaternion.identity)as GameObject;
+					item = Instantiate (fishSlot, Vector2.zero, Quaternion.identity);
 					item.transform.parent = cookSlot;
 					item.transform.localPosition = Vector3.zero;
 					item.transform.localScale = Vector3.one;
@@ -189,7 +189,7 @@ public class Cooking : MonoBehaviour {
 						}
 					}
 					Destroy (cookSlot.GetChild (0).gameObject);
-					item = Instantiate (potatoSlot, Vector2.zero, Quaternion.identity)as GameObject;
+					item = Instantiate (potatoSlot, Vector2.zero, Quaternion.identity);
 					item.transform.parent = cookSlot;
 					item.transform.localPosition = Vector3.zero;
 					item.transform.localScale = Vector3.one;
@@ -224,7 +224,7 @@ public class Cooking : MonoBehaviour {
 						}
 					}
 					Destroy (cookSlot.GetChild (0).gameObject);
-					item = Instantiate (sharkSlot, Vector2.zero, Quaternion.identity)as GameObject;
+					item = Instantiate (sharkSlot, Vector2.zero, Quaternion.identity);
 					item.transform.parent = cookSlot;
 					item.transform.localPosition = Vector3.zero;
 					item.transform.localScale = Vector3.one;
@@ -254,7 +254,7 @@ public class Cooking : MonoBehaviour {
 			if (newitem == null) {
 					if (currentId == 1) {
 						if (ProtectedPrefs.GetInt ("Fish") < 1) {
-							newitem = Instantiate (cookedFish, Vector3.zero, Quaternion.identity)as GameObject;
+							newitem = Instantiate (cookedFish, Vector3.zero, Quaternion.identity);
 							newitem.transform.GetChild(0).gameObject.SetActive(false);
 							newitem.transform.parent = cookSlot;
 							newitem.transform.localPosition = Vector3.zero;
@@ -262,7 +262,7 @@ public class Cooking : MonoBehaviour {
 						}
 					} else if (currentId == 2) {
 						if (ProtectedPrefs.GetInt ("PotatoCooked") < 1) {
-							newitem = Instantiate (cookedPotato, Vector3.zero, Quaternion.identity)as GameObject;
+							newitem = Instantiate (cookedPotato, Vector3.zero, Quaternion.identity);
 							newitem.transform.GetChild(0).gameObject.SetActive(false);
 							newitem.transform.parent = cookSlot;
 							newitem.transform.localPosition = Vector3.zero;
@@ -270,7 +270,7 @@ public class Cooking : MonoBehaviour {
 						}
 					} else if (currentId == 3) {
 						if (ProtectedPrefs.GetInt ("SharkCooked") < 1) {
-							newitem = Instantiate (cookedShark, Vector3.zero, Quaternion.identity)as GameObject;
+							newitem = Instantiate (cookedShark, Vector3.zero, Quaternion.identity);
 							newitem.transform.GetChild(0).gameObject.SetActive(false);
 							newitem.transform.parent= cookSlot;
 							newitem.transform.localPosition = Vector3.zero;

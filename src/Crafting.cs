@@ -50,7 +50,7 @@ public class Crafting : MonoBehaviour {
 	private string itemName;
 
 	void Awake(){
-		inventoryManager = (Inventory)GameObject.Find ("GameController").GetComponent (typeof(Inventory));
+		inventoryManager = GameObject.Find ("GameController").GetComponent<Inventory> ();
 		// Crafting stays behind lockPanel until a Hammer has been crafted once.
 		if(!ProtectedPrefs.HasKey("Hammer")){
 			lockPanel.SetActive(true);
@@ -65,7 +65,7 @@ public class Crafting : MonoBehaviour {
 			// unlock.
 			if(ProtectedPrefs.HasKey("Hammer") && crafts[i].prefsTag == "Hammer"){			
 			}else{
-				GameObject panel = Instantiate(itemPanelPrefab,Vector3.zero, Quaternion.identity)as GameObject;
+				GameObject panel = Instantiate(itemPanelPrefab,Vector3.zero, Quaternion.identity);
 				switch(crafts[i].itemType){
 				case CraftType.COMPONENTS:
 					panel.transform.SetParent(componentsPanel.transform,false);
@@ -186,7 +186,7 @@ public class Crafting : MonoBehaviour {
 
 				//ADD NEED RESOURCES:
 				if(crafts[i].leavesCount > 0){
-					GameObject res01  = Instantiate(resourcesPrefab,Vector3.zero, Quaternion.identity)as GameObject;
+					GameObject res01  = Instantiate(resourcesPrefab,Vector3.zero, Quaternion.identity);
 					res01.transform.SetParent(panel.transform.GetChild(2),false);
 					res01.transform.localPosition = Vector3.zero;
 					res01.GetComponent<Image>().sprite = leavesSprite;
@@ -195,7 +195,7 @@ public class Crafting : MonoBehaviour {
 					resourcesUpdate.Add(res01.transform.GetChild(0).GetComponent<ResourceUpdate>());
 				}
 				if(crafts[i].ropesCount > 0){
-					GameObject res02  = Instantiate(resourcesPrefab,Vector3.zero, Quaternion.identity)as GameObject;
+					GameObject res02  = Instantiate(resourcesPrefab,Vector3.zero, Quaternion.identity);
 					res02.transform.SetParent(panel.transform.GetChild(2),false);
 					res02.transform.localPosition = Vector3.zero;
 					res02.GetComponent<Image>().sprite = ropesSprite;
@@ -204,7 +204,7 @@ public class Crafting : MonoBehaviour {
 					resourcesUpdate.Add(res02.transform.GetChild(0).GetComponent<ResourceUpdate>());
 				}
 				if(crafts[i].scrapCount > 0){
-					GameObject res03  = Instantiate(resourcesPrefab,Vector3.zero, Quaternion.identity)as GameObject;
+					GameObject res03  = Instantiate(resourcesPrefab,Vector3.zero, Quaternion.identity);
 					res03.transform.SetParent(panel.transform.GetChild(2),false);
 					res03.transform.localPosition = Vector3.zero;
 					res03.GetComponent<Image>().sprite = scrapSprite;
@@ -213,7 +213,7 @@ public class Crafting : MonoBehaviour {
 					resourcesUpdate.Add(res03.transform.GetChild(0).GetComponent<ResourceUpdate>());
 				}
 				if(crafts[i].woodCount > 0){
-					GameObject res04  = Instantiate(resourcesPrefab,Vector3.zero, Quaternion.identity)as GameObject;
+					GameObject res04  = Instantiate(resourcesPrefab,Vector3.zero, Quaternion.identity);
 					res04.transform.SetParent(panel.transform.GetChild(2),false);
 					res04.transform.localPosition = Vector3.zero;
 					res04.GetComponent<Image>().sprite = woodSprite;
@@ -222,7 +222,7 @@ public class Crafting : MonoBehaviour {
 					resourcesUpdate.Add(res04.transform.GetChild(0).GetComponent<ResourceUpdate>());
 				}
 				if(crafts[i].legCount > 0){
-					GameObject res05  = Instantiate(resourcesPrefab,Vector3.zero, Quaternion.identity)as GameObject;
+					GameObject res05  = Instantiate(resourcesPrefab,Vector3.zero, Quaternion.identity);
 					res05.transform.SetParent(panel.transform.GetChild(2),false);
 					res05.transform.localPosition = Vector3.zero;
 					res05.GetComponent<Image>().sprite = legSprite;
@@ -231,7 +231,7 @@ public class Crafting : MonoBehaviour {
 					resourcesUpdate.Add(res05.transform.GetChild(0).GetComponent<ResourceUpdate>());
 				}
 				if(crafts[i].palmCount > 0){
-					GameObject res06  = Instantiate(resourcesPrefab,Vector3.zero, Quaternion.identity)as GameObject;
+					GameObject res06  = Instantiate(resourcesPrefab,Vector3.zero, Quaternion.identity);
 					res06.transform.SetParent(panel.transform.GetChild(2),false);
 					res06.transform.localPosition = Vector3.zero;
 					res06.GetComponent<Image>().sprite = palmSprite;

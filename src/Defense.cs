@@ -5,7 +5,7 @@ using System.Collections.Generic;
 
 public class Defense : MonoBehaviour {
 
-	private UnityEngine.UI.Image bloodSplat;
+	private Image bloodSplat;
 	private PlayerStats playerStats;
 	public Animation animationComponent;
 

@@ -17,7 +17,7 @@ public class DragHandler : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndD
 	private Inventory inventoryManager;
 
 	void Awake () {
-		inventoryManager = (Inventory)GameObject.Find ("GameController").GetComponent (typeof(Inventory));
+		inventoryManager = GameObject.Find ("GameController").GetComponent<Inventory> ();
 	}
 
 	void Start () {

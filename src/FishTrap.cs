@@ -19,7 +19,7 @@ public class FishTrap : MonoBehaviour
     public FoundationHP foundationHealth;
     private void Awake()
     {
-        inventoryManager = (Inventory)GameObject.Find("GameController").GetComponent(typeof(Inventory));
+        inventoryManager = GameObject.Find("GameController").GetComponent<Inventory>();
         nameTrap.text = Localization.GetText("fTrap");
     }
     void Start()

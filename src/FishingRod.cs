@@ -19,7 +19,7 @@ public class FishingRod : MonoBehaviour {
 
 	void Awake(){
 		animationManager = GameObject.FindGameObjectWithTag ("Player").GetComponent<AnimationManager> ();
-		inventoryManager = (Inventory)GameObject.Find ("GameController").GetComponent (typeof(Inventory));
+		inventoryManager = GameObject.Find ("GameController").GetComponent<Inventory> ();
 		linerenderer = GetComponent<LineRenderer> ();
 		tPlayer = GameObject.FindGameObjectWithTag ("Player").transform;
 	}
@@ -32,7 +32,7 @@ public class FishingRod : MonoBehaviour {
 
 	void Update () {
 		if (fishing) {			
-			fl = (Transform)Instantiate (floatPrefab, transform.position, tPlayer.rotation);
+			fl = Instantiate (floatPrefab, transform.position, tPlayer.rotation);
 			fl.GetComponent<Rigidbody> ().AddForce (tPlayer.forward *7f, ForceMode.Impulse);
 			fishing = false;	
 		} else {			

@@ -22,7 +22,7 @@ public class Hook : MonoBehaviour {
 
 	void Awake () {
 		linerenderer = GetComponent<LineRenderer>();
-		animationManager = GameObject.FindGameObjectWithTag("Player").GetComponent<AnimationManager> () as AnimationManager;
+		animationManager = GameObject.FindGameObjectWithTag("Player").GetComponent<AnimationManager> ();
 		cam = GameObject.FindGameObjectWithTag("MainCamera").transform;
 		cantHook = false;
 	}
@@ -51,10 +51,10 @@ public class Hook : MonoBehaviour {
 				// Otherwise a hint message is shown and the charge is discarded.
 				if(cam.localEulerAngles.x < 25 || cam.localEulerAngles.x >= 65){
 					if(hookType==0){
-						hookInstance = Instantiate (hookPrefab, transform.position, transform.rotation) as Transform;
+						hookInstance = Instantiate (hookPrefab, transform.position, transform.rotation);
 					}
 					else if(hookType==1){
-						hookInstance = Instantiate (hookDevil, transform.position, transform.rotation) as Transform;
+						hookInstance = Instantiate (hookDevil, transform.position, transform.rotation);
 					}
 					hookInstance.GetComponent <Rigidbody> ().AddForce((cam.forward+transform.up)*hookPower,ForceMode.Impulse);
 					animationManager.animationState = animationManager.HookDrop;

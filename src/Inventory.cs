@@ -103,7 +103,7 @@ public class Inventory : MonoBehaviour
 			for (int a = 0; a < slotsPanel.childCount; a++) {
 				if (slotsPanel.GetChild (a).childCount == 0) {
 					if (added) { // что бы в 1 слот не попали 2 айтема
-                        GameObject item = (GameObject)Instantiate (itemsPrefabs [_id], Vector2.zero, Quaternion.identity);
+                        GameObject item = Instantiate (itemsPrefabs [_id], Vector2.zero, Quaternion.identity);
                         item.transform.parent = slotsPanel.GetChild(a);
                         item.transform.localScale = Vector3.one;
 						slotsPanel.GetChild (a).GetComponent<Slot> ().SetBackgroundState (true);
@@ -128,7 +128,7 @@ public class Inventory : MonoBehaviour
 	{
 			for (int a = 0; a < itemPanel.childCount; a++) {
 				if (itemPanel.GetChild (a).childCount == 0) {
-						GameObject item = (GameObject)Instantiate (itemsPrefabs [_id], Vector2.zero, Quaternion.identity);
+						GameObject item = Instantiate (itemsPrefabs [_id], Vector2.zero, Quaternion.identity);
 					item.transform.parent = itemPanel.GetChild(a);
 					item.transform.localScale = Vector3.one;
 						itemPanel.GetChild (a).GetComponent<Slot> ().SetBackgroundState (true);
@@ -203,7 +203,7 @@ public class Inventory : MonoBehaviour
 			{
 				// Unlike the Add methods, this does not reset the scale, light the slot background
 				// or refresh handlers.
-				GameObject item = (GameObject)Instantiate(itemsPrefabs[ProtectedPrefs.GetInt("Inventory" + a)], Vector2.zero, Quaternion.identity);
+				GameObject item = Instantiate(itemsPrefabs[ProtectedPrefs.GetInt("Inventory" + a)], Vector2.zero, Quaternion.identity);
 				item.transform.parent = slotsPanel.GetChild(a);
 			}
 		}
@@ -1096,7 +1096,7 @@ public class Inventory : MonoBehaviour
 			// runs right after the starter hook is placed.
 			if (ProtectedPrefs.HasKey("ItemsPanelSlot" + a))
 			{
-				GameObject item = (GameObject)Instantiate(itemsPrefabs[ProtectedPrefs.GetInt("ItemsPanelSlot" + a)], Vector2.zero, Quaternion.identity);
+				GameObject item = Instantiate(itemsPrefabs[ProtectedPrefs.GetInt("ItemsPanelSlot" + a)], Vector2.zero, Quaternion.identity);
 				item.transform.parent = itemPanel.GetChild(a);
 			}
 		}

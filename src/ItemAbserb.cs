@@ -21,9 +21,9 @@ public class ItemAbserb : MonoBehaviour {
 		canAbserb = true;
 		barrelPanel.SetActive(false);
 		jumpButton.SetActive(false);
-		animationManager = GameObject.FindGameObjectWithTag("Player").GetComponent<AnimationManager> () as AnimationManager;
-		inventoryManager = GameObject.Find("GameController").GetComponent(typeof(Inventory)) as Inventory;
-		craftingManager = GameObject.Find("GameController").GetComponent(typeof(Crafting)) as Crafting;
+		animationManager = GameObject.FindGameObjectWithTag("Player").GetComponent<AnimationManager> ();
+		inventoryManager = GameObject.Find("GameController").GetComponent<Inventory>();
+		craftingManager = GameObject.Find("GameController").GetComponent<Crafting>();
 
 		barrelPanel.transform.GetChild(1).GetChild(0).GetComponent<Text>().text = Localization.GetText("Yes");
 		barrelPanel.transform.GetChild(0).GetChild(0).GetComponent<Text>().text = Localization.GetText("No");

@@ -12,7 +12,7 @@ public class MessageArray : MonoBehaviour {
 
 	void Update () {
 		if (message.Count > 0) {
-			GameObject block = Instantiate (messagePrefab) as GameObject;
+			GameObject block = Instantiate (messagePrefab);
 			block.transform.SetParent (transform, false);
 			block.GetComponent<MessageBlock> ().message = message [0];
 			message.RemoveAt (0);

@@ -51,7 +51,7 @@ public class SaveManager : BinarySerializer
 
     private void InstantiateBuilds(string objectName, Vector3 objectPosition, Vector3 objectRotation)
     {
-        GameObject newObject = Instantiate(Resources.Load("Prefabs/" + objectName), objectPosition, Quaternion.Euler(objectRotation)) as GameObject;
+        Instantiate(Resources.Load("Prefabs/" + objectName), objectPosition, Quaternion.Euler(objectRotation));
     }
 
     public void DeleteBlockButton()

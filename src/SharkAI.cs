@@ -47,7 +47,7 @@ public class SharkAI : MonoBehaviour
         sharkRigidbody = GetComponent<Rigidbody>();
         animationComponent = GetComponent<Animation>();
         tPlayer = GameObject.FindGameObjectWithTag("Player").transform;
-        inventoryManager = (Inventory)GameObject.Find("GameController").GetComponent(typeof(Inventory));
+        inventoryManager = GameObject.Find("GameController").GetComponent<Inventory>();
     }
     // Use this for initialization
     void Start()

@@ -23,7 +23,7 @@ public class WaterFilter : MonoBehaviour {
 	private bool isSaved;
 
 	void Awake () {
-		inventoryManager = (Inventory)GameObject.Find ("GameController").GetComponent (typeof(Inventory));
+		inventoryManager = GameObject.Find ("GameController").GetComponent<Inventory> ();
 		gm = GameObject.FindGameObjectWithTag ("UI").GetComponent<GameMenu> ();
 	}
 
@@ -62,7 +62,7 @@ public class WaterFilter : MonoBehaviour {
 	}
 
 	void LockSlot(){
-		item = Instantiate (waterSlot, Vector2.zero, Quaternion.identity) as GameObject;
+		item = Instantiate (waterSlot, Vector2.zero, Quaternion.identity);
 		item.transform.parent = filterSlot;
 		item.transform.localPosition = Vector3.zero;
 		item.transform.localScale = Vector3.one;
@@ -109,7 +109,7 @@ public class WaterFilter : MonoBehaviour {
 				ProtectedPrefs.SetInt ("WaterClear", ProtectedPrefs.GetInt ("WaterClear") + 1);
 			} else {
 				ProtectedPrefs.SetInt ("WaterClear", 1);
-				GameObject newitem = Instantiate (clearWater, Vector3.zero, Quaternion.identity) as GameObject;
+				GameObject newitem = Instantiate (clearWater, Vector3.zero, Quaternion.identity);
 				newitem.transform.parent = filterSlot;
 				newitem.transform.localPosition = Vector3.zero;
 				newitem.transform.localScale = Vector3.one;

@@ -143,7 +143,6 @@ namespace UnityEngine
 		}
 
 		public T GetComponent<T>() { foreach (Component c in components) if (c is T && !c.destroyed) return (T)(object)c; return default(T); }
-		public Component GetComponent(Type type) { foreach (Component c in components) if (type.IsInstanceOfType(c) && !c.destroyed) return c; return null; }
 		public T[] GetComponents<T>() { var list = new List<T>(); foreach (Component c in components) if (c is T && !c.destroyed) list.Add((T)(object)c); return list.ToArray(); }
 
 		public T[] GetComponentsInChildren<T>()
@@ -211,7 +210,6 @@ namespace UnityEngine
 		public override string name { get { return go.name; } set { go.name = value; } }
 		public string tag { get { return go.tag; } set { go.tag = value; } }
 		public T GetComponent<T>() { return go.GetComponent<T>(); }
-		public Component GetComponent(Type type) { return go.GetComponent(type); }
 		internal virtual void ResetCopy() { }
 		internal virtual void OnCopied(Dictionary<Object, Object> map) { }
 	}
