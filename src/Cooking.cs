@@ -28,9 +28,6 @@ public class Cooking : MonoBehaviour {
 	private int currentId;
 	private GameMenu gm;
 	private bool isSaved;
-    public Cooking()
-    {
-    }
 	void Awake () {
 		inventoryManager = GameObject.Find ("GameController").GetComponent<Inventory> ();
 		gm = GameObject.FindGameObjectWithTag ("UI").GetComponent<GameMenu> ();

@@ -9,7 +9,7 @@ using UnityEngine.EventSystems;
 /// </summary>
 public class Crafting : MonoBehaviour {
 
-	[HeaderAttribute("CRAFT VIEW:")]
+	[Header("CRAFT VIEW:")]
 	public Transform componentsPanel;
 	public Transform toolsPanel;
 	public Transform upgradesPanel;
@@ -27,7 +27,7 @@ public class Crafting : MonoBehaviour {
 		public Sprite itemSprite;
 		public int inventoryID;
 		public string prefsTag;
-		[HeaderAttribute("NEED RESOURCES:")]
+		[Header("NEED RESOURCES:")]
 		public int leavesCount;
 		public int ropesCount;
 		public int scrapCount;
@@ -35,14 +35,14 @@ public class Crafting : MonoBehaviour {
 		public int legCount;
 		public int palmCount;
 	}
-	[HeaderAttribute("RESOURCES ICONS:")]
+	[Header("RESOURCES ICONS:")]
 	public Sprite leavesSprite;
 	public Sprite ropesSprite;
 	public Sprite scrapSprite;
 	public Sprite woodSprite;
 	public Sprite legSprite;
 	public Sprite palmSprite;
-	[HeaderAttribute("CRAFTS LIST:")]
+	[Header("CRAFTS LIST:")]
 	public List<CraftItem> crafts = new List<CraftItem>();
 
 	private List<ResourceUpdate> resourcesUpdate = new List<ResourceUpdate>();

@@ -13,7 +13,7 @@ public class DestroyObjects : MonoBehaviour {
 		if (other.transform.gameObject.layer == 9) {
 
 			// Name is split on "|" and fields 1 to 3 read as x, y, z; unparsable fields give 0.
-			Vector3 pos = new Vector3 (GetFloat(other.transform.gameObject.name.Split(("|")[0])[1],0f), GetFloat(other.transform.gameObject.name.Split(("|")[0])[2],0f),GetFloat(other.transform.gameObject.name.Split(("|")[0])[3],0f));
+			Vector3 pos = new Vector3 (GetFloat(other.transform.gameObject.name.Split('|')[1],0f), GetFloat(other.transform.gameObject.name.Split('|')[2],0f),GetFloat(other.transform.gameObject.name.Split('|')[3],0f));
 			if (other.transform.tag == "Cooking") {				
 				// Per-object prefs keys are built from the type prefix plus the position, so they
 				// must be cleared before the object is gone.

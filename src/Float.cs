@@ -116,7 +116,7 @@ public class Float:MonoBehaviour {
 					transform.parent = other.transform;
 					transform.localPosition = new Vector3(-0.1f,0,0);
 					GetComponent<Collider>().isTrigger = true;
-					GetComponent<Float>().enabled=false;
+					enabled=false;
 				}	
 				else if(other.transform.tag == "Trap"){
 					isTrap = true;

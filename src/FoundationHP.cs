@@ -41,7 +41,7 @@ public class FoundationHP : MonoBehaviour {
             if (hit.transform != transform)
             {
                 // New name is the base name plus its position, e.g. "Wall|2|1|0".
-                hit.transform.gameObject.name = hit.transform.gameObject.name.Split(char.Parse("("))[0] + "|" + hit.transform.position.x + "|" + hit.transform.position.y + "|" + hit.transform.position.z;
+                hit.transform.gameObject.name = hit.transform.gameObject.name.Split('(')[0] + "|" + hit.transform.position.x + "|" + hit.transform.position.y + "|" + hit.transform.position.z;
                 Rigidbody blockRigidbody = hit.transform.gameObject.GetComponent<Rigidbody>();
                 if(blockRigidbody != null)
                     blockRigidbody.isKinematic = false;

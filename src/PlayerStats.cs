@@ -188,7 +188,7 @@ public class PlayerStats : MonoBehaviour
 			currentBrain = ProtectedPrefs.GetFloat ("Brain");
 		} else {
 			// first time
-			currentHealth = currentHungry = currentThirst = currentBrain = 100;
+			currentHealth = currentHungry = currentThirst = currentBrain = maxValue;
 		}
 		hungryImage.fillAmount = currentHungry / maxValue;
 		thirstImage.fillAmount = currentThirst / maxValue;
@@ -325,9 +325,9 @@ public class PlayerStats : MonoBehaviour
 			// Lerp with deltaTime moves the field of view a fraction of the remaining gap each
 			// frame: toward 120 at brain 10 or below, and back toward 65 above it.
 			if (currentBrain <= 10 && mCamera.fieldOfView<120) {
-				mCamera.fieldOfView=Mathf.Lerp(mCamera.fieldOfView,120,Time.deltaTime*1);
+				mCamera.fieldOfView=Mathf.Lerp(mCamera.fieldOfView,120,Time.deltaTime);
 			} else if (currentBrain>10 && mCamera.fieldOfView>65) {
-				mCamera.fieldOfView=Mathf.Lerp(mCamera.fieldOfView,65,Time.deltaTime*1);
+				mCamera.fieldOfView=Mathf.Lerp(mCamera.fieldOfView,65,Time.deltaTime);
 			}
 			brainImage.fillAmount = currentBrain / maxValue;
 		}

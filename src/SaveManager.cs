@@ -79,8 +79,7 @@ public class SaveManager : BinarySerializer
         float[] pos = new float[3] { _pos.x, _pos.y, _pos.z };
         float[] rot = new float[3] { _rot.x, _rot.y, _rot.z };
 
-        Save s = new Save();
-        s = LoadData<Save>("MapBuilds");
+        Save s = LoadData<Save>("MapBuilds");
         s.savedObjects.Add(new Info
         {
             name = _name,
@@ -96,10 +95,9 @@ public class SaveManager : BinarySerializer
     public void RemoveElement(string _nameBlock, Vector3 _pos)
     {
         //Get the name of the block
-        string trimmedName = _nameBlock.Split(char.Parse("("))[0];
+        string trimmedName = _nameBlock.Split('(')[0];
 
-        Save s = new Save();
-        s = LoadData<Save>("MapBuilds");
+        Save s = LoadData<Save>("MapBuilds");
 
         //Search for the block
         for (int i = s.savedObjects.Count - 1; i >= 0; i--)

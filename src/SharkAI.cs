@@ -19,7 +19,7 @@ public class SharkAI : MonoBehaviour
     private Transform tPlayer;
     private float waypointTimer;
 
-    [RangeAttribute(1, 10)]
+    [Range(1, 10)]
     public float sharkSpeed = 5f;
 
     [HideInInspector]
@@ -73,10 +73,7 @@ public class SharkAI : MonoBehaviour
                 {
                     waypointTimer = 10;
                     newWaypointlocation = Random.insideUnitSphere * 50;
-                    Vector3 newWayposition = transform.position;
-                    newWayposition.x = newWaypointlocation.x;
                     newWaypointlocation.y = -0.25f;
-                    newWayposition.z = newWaypointlocation.z;
                 }
 
                 // Animation
@@ -252,7 +249,7 @@ public class SharkAI : MonoBehaviour
 	yield return new WaitForSeconds(4f);
 	transform.GetChild(1).gameObject.SetActive(false);
         yield return new WaitForSeconds(7f);
-        Instantiate(sharkPrefab, new Vector3(0, -2f, 0), Quaternion.Euler(Quaternion.identity.x, Quaternion.identity.y, Quaternion.identity.z));
+        Instantiate(sharkPrefab, new Vector3(0, -2f, 0), Quaternion.identity);
         Destroy(gameObject);
     }
 }
