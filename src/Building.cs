@@ -162,19 +162,19 @@ public class Building : MonoBehaviour
 
 
 	public void Build(){
-		PreviewObject go = currentPreview.GetComponent<PreviewObject>();
-		if (go.isBuildable) {
+		PreviewObject preview = currentPreview.GetComponent<PreviewObject>();
+		if (preview.isBuildable) {
 			// The piece name doubles as the prefs key holding how many of that piece the player
 			// owns; one is spent per placement.
 			if (ProtectedPrefs.GetInt(buildingElements[currentIndex].name) >= 1){
-				CanBuilding(); 
+				PlaceBuilding(); 
 				ProtectedPrefs.SetInt(buildingElements[currentIndex].name,ProtectedPrefs.GetInt(buildingElements[currentIndex].name)-1);
 				inventoryManager.dHandlerUpdate ();
 			}
 		}
 	}
 
-	private void CanBuilding(){
+	private void PlaceBuilding(){
 		rotateButton.SetActive (false);
 		// Placing starts the hammer swing and leaves build mode, so Update then destroys the
 		// preview.

@@ -17,7 +17,7 @@ public class Float:MonoBehaviour {
 
 	private float timeToLive;
 	private Rigidbody _rigidbody;
-	private const float DAMPFER = 0.1f;						
+	private const float DAMPER = 0.1f;						
 	private const float WATER_DENSITY = 1000;						
 	
 	private bool isHooked;
@@ -288,7 +288,7 @@ public class Float:MonoBehaviour {
 				else if(k < 0)				
 					k = 0;
 				Vector3 velocity = GetComponent<Rigidbody>().GetPointVelocity(worldSamplePoint);
-				Vector3 dampingForce = -velocity * DAMPFER * GetComponent<Rigidbody>().mass;
+				Vector3 dampingForce = -velocity * DAMPER * GetComponent<Rigidbody>().mass;
 				Vector3 force = dampingForce + Mathf.Sqrt(k) * localArchimedesForce;
 				GetComponent<Rigidbody>().AddForceAtPosition(force, worldSamplePoint);
 			}

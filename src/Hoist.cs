@@ -24,7 +24,7 @@ public class Hoist : MonoBehaviour {
 		animation.Stop();
 		CheckPlatformDown();
 		CheckPlatformUp();
-		GroundCHeck();
+		GroundCheck();
 		isMove = false;
 	}
 	
@@ -38,7 +38,7 @@ public class Hoist : MonoBehaviour {
 				animation.Stop();
 				CheckPlatformDown();
 				CheckPlatformUp();
-				GroundCHeck();
+				GroundCheck();
 			}
 		}
 	}
@@ -88,7 +88,7 @@ public class Hoist : MonoBehaviour {
 		}
 	}
 
-	void GroundCHeck(){
+	void GroundCheck(){
 		RaycastHit hit;
 		if(Physics.Raycast(raycast.position,-transform.up,out hit)){
 			if(hit.transform.tag == "Foundation" || hit.transform.tag == "Roof"){

@@ -30,11 +30,11 @@ public class Hook : MonoBehaviour {
 	void Update () {
 		if(hooking && hookInstance == null && !cantHook){
 			if(hookType == 0){
-				// Charge grows 7 per second, capped near HookLevel.lvl for hookType 0 or 10 for
+				// Charge grows 7 per second, capped near HookLevel.distance for hookType 0 or 10 for
 				// hookType 1. Any nonzero charge is raised to at least 2 on release.
-				if(hookPower<HookLevel.lvl)
+				if(hookPower<HookLevel.distance)
 					hookPower+=Time.deltaTime*7;
-				powerImage.fillAmount = hookPower/HookLevel.lvl;
+				powerImage.fillAmount = hookPower/HookLevel.distance;
 			}
 			else if(hookType == 1){
 				if(hookPower<10)

@@ -10,7 +10,7 @@ public class HookLevel : MonoBehaviour
     /// <summary>
     /// Static so other scripts can read the hook distance directly: 8, 9 or 10 for levels 1–3.
     /// </summary>
-    public static int lvl;
+    public static int distance;
     int currentLevel;
     void Start()
     {
@@ -77,11 +77,11 @@ public class HookLevel : MonoBehaviour
     {
         switch (currentLevel)
         {
-            case 1: { lvl = 8; break; }
-            case 2: { lvl = 9; break; }
-            case 3: { lvl = 10; break; }
+            case 1: { distance = 8; break; }
+            case 2: { distance = 9; break; }
+            case 3: { distance = 10; break; }
             // Any level outside 1–3 gets distance 8.
-            default: { lvl = 8; break; }
+            default: { distance = 8; break; }
         }
         levelText.text = currentLevel.ToString();
         if (currentLevel < 3) { infoText.text = Localization.GetText("HookDes"); }

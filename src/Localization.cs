@@ -24,15 +24,15 @@ public class Localization : MonoBehaviour
         get { return _language; }
     }
 
-    public static string GetText(string msg)// key
+    public static string GetText(string key)
     {
         string result = string.Empty;
-        Content.TryGetValue(msg, out result);
+        Content.TryGetValue(key, out result);
         if (string.IsNullOrEmpty(result))
         {
             // A missing or empty text returns the key plus a notice, so gaps show on screen
             // instead of blank labels.
-            return msg + "[" + Language + "] No text defined";
+            return key + "[" + Language + "] No text defined";
         }
         
         return result;

@@ -191,7 +191,7 @@ public class MainMenu : MonoBehaviour
 	/// </summary>
 	public void Load ()
 	{
-		StartCoroutine (lGame());
+		StartCoroutine (LoadGame());
 	} 
 
 	/// <summary>
@@ -210,7 +210,7 @@ public class MainMenu : MonoBehaviour
 	/// <summary>
 	/// Loads the game.
 	/// </summary>
-	IEnumerator lGame ()
+	IEnumerator LoadGame ()
 	{
 		Debug.Log ("Loading... ");
 		buttonText.text = string.Empty;

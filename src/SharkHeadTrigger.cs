@@ -8,9 +8,9 @@ public class SharkHeadTrigger : MonoBehaviour {
     /// Shared by all instances; set here after the cooldown, cleared by FoundationHP and SharkAI.
     /// </summary>
     public static bool canAttack;
-    private float attckTimer;
+    private float attackTimer;
 
-    private Transform tPlayer;
+    private Transform cam;
     private Transform bloodSplatGo;
     private Image[] bloodSplat = new Image[4];
     private PlayerStats playerStats;
@@ -18,12 +18,12 @@ public class SharkHeadTrigger : MonoBehaviour {
 
     void Awake()
     {
-        tPlayer = GameObject.FindGameObjectWithTag("MainCamera").transform;
+        cam = GameObject.FindGameObjectWithTag("MainCamera").transform;
         playerStats = GameObject.FindGameObjectWithTag("Player").GetComponent<PlayerStats>();
         sharkAi = transform.parent.GetComponent<SharkAI>();
 
         canAttack = false;
-        attckTimer = 0f;
+        attackTimer = 0f;
         bloodSplatGo = GameObject.FindGameObjectWithTag("BloodSplat").transform;
         bloodSplat[0] = bloodSplatGo.GetChild(0).GetComponent<Image>();
         bloodSplat[1] = bloodSplatGo.GetChild(1).GetComponent<Image>();
@@ -36,12 +36,12 @@ public class SharkHeadTrigger : MonoBehaviour {
         // Allow the shark two attack one thing
         if(!canAttack)
         {
-            attckTimer += Time.deltaTime;
+            attackTimer += Time.deltaTime;
             // Raft attacks are allowed at most once per 160 s of cooldown.
-            if(attckTimer >= 160f)
+            if(attackTimer >= 160f)
             {
                 canAttack = true;
-                attckTimer = 0f;
+                attackTimer = 0f;
             }
         }
     }
@@ -84,7 +84,7 @@ public class SharkHeadTrigger : MonoBehaviour {
         bloodSplat[0].enabled = false;
 
         // Center effect
-        Ray ray = new Ray(tPlayer.position, tPlayer.forward);
+        Ray ray = new Ray(cam.position, cam.forward);
         RaycastHit hit;
         if (Physics.Raycast(ray, out hit, 5f, 1 << 12))
         {

@@ -112,18 +112,18 @@ public class HookTests
 			play.NewGame();
 			play.Do("tap UI/Buttons/PauseButton");
 			Assert.False(play.Find("UI/Pause/HookUpgrade/VideoButton").activeSelf);
-			Assert.Equal(8, HookLevel.lvl);
+			Assert.Equal(8, HookLevel.distance);
 			try
 			{
 				Advertisement.TestReady = true;
 				play.Do("tap UI/Pause/Continue", "tap UI/Buttons/PauseButton");
 				Assert.Contains("The ad failed to be shown.", play.Do("tap UI/Pause/HookUpgrade/VideoButton", "wait 0.1"));
-				Assert.Equal(8, HookLevel.lvl);
+				Assert.Equal(8, HookLevel.distance);
 				Advertisement.TestResult = ShowResult.Finished;
 				play.Do("tap UI/Pause/Continue", "tap UI/Buttons/PauseButton", "tap UI/Pause/HookUpgrade/VideoButton", "wait 0.1");
 			}
 			finally { Advertisement.TestReady = false; Advertisement.TestResult = ShowResult.Failed; }
-			Assert.Equal(9, HookLevel.lvl);
+			Assert.Equal(9, HookLevel.distance);
 			Assert.Equal("2", play.Text("UI/Pause/HookUpgrade/Level"));
 			Assert.Equal(2, PlayerPrefs.GetInt("HookLevel"));
 		}
